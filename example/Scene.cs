@@ -80,7 +80,6 @@ public class Scene
         }
         s.guns = s.main.guns = guns.ToArray();
         content.sizeDelta = new Vector2(220 * guns.Count, 200);
-        s.main.gameMgr = s.gameMgr;
         s.main.scrollRectController = controller;
         s.main.lightOn = Make("lightOn", m);
         s.main.lightOff = Make("lightOff", m);

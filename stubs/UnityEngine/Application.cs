@@ -8,16 +8,16 @@ namespace UnityEngine
 {
     public static class Application
     {
-        static string dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Game");
+        static string dataPath;
 
         public static string identifier = "com.example.game";
         public static bool isEditor;
 
-        /// <summary>Made on first use, as the player makes it.</summary>
+        /// <summary>Made when set, as the player makes it; by default under the user's application data.</summary>
         public static string persistentDataPath
         {
-            get { return Directory.CreateDirectory(dataPath).FullName; }
-            set { dataPath = value; }
+            get { return dataPath ?? (persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Game")); }
+            set { dataPath = Directory.CreateDirectory(value).FullName; }
         }
     }
 
