@@ -83,19 +83,21 @@ public class RunTests : GameTest
     public void CoinsSinceTheLastShotBringPraise()
     {
         Play();
-        Ahead(SpriteItemType.coin3, 150);
-        s.Do("fire");
-        s.Do("wait 0.5");
-        Assert.True(s.gaming.nice.activeSelf);
-        Assert.True(s.gaming.score.GetComponent<Outline>().enabled);
-
+        Ahead(SpriteItemType.coin, 2000);
         Ahead(SpriteItemType.coin7);
         s.Do("fire");
         s.Do("wait 0.2");
         Assert.True(s.gaming.perfect.activeSelf);
         s.Do("wait 0.6");
         Assert.True(s.gaming.amazing.activeSelf);
-        Assert.False(s.gaming.nice.activeSelf);
+        Assert.False(s.gaming.perfect.activeSelf);
+        Assert.True(s.gaming.score.GetComponent<Outline>().enabled);
+
+        // A shot starts the count again; then the gun falls through three coins.
+        s.Do("fire");
+        Ahead(SpriteItemType.coin3, -450);
+        s.Do("wait 2");
+        Assert.True(s.gaming.nice.activeSelf);
     }
 
     [Fact]
@@ -188,6 +190,7 @@ public class RunTests : GameTest
         Assert.True(score > 0);
         Assert.True(s.gameOver.gameObject.activeSelf);
         Assert.False(s.gaming.gameObject.activeSelf);
+        Assert.InRange(s.gun.highest - Height, Screen.height, Screen.height + 50);
         Assert.Equal(score.ToString(), s.gameOver.score.text);
         Assert.Equal(score.ToString(), s.gameOver.scoreBest.text);
 
