@@ -59,12 +59,13 @@ namespace UnityEngine
         {
             get
             {
-                if (loadedFrom == FilePath) return values;
-                loadedFrom = FilePath;
+                string path = FilePath;
+                if (loadedFrom == path) return values;
+                loadedFrom = path;
                 values = new Dictionary<string, int>();
-                if (File.Exists(FilePath))
+                if (File.Exists(path))
                 {
-                    foreach (var line in File.ReadAllLines(FilePath))
+                    foreach (var line in File.ReadAllLines(path))
                     {
                         var pair = line.Split('=');
                         values[pair[0]] = int.Parse(pair[1]);
