@@ -79,6 +79,8 @@ public class ShareNative : MonoBehaviour
 
     public void ShareScreenshot(string text = null)
     {
+        // A call made while a share is running is ignored and leaves its text alone.
+        if (isProcessing) return;
         // Null or whitespace-only text falls back to the store link. ShareText only replaces null,
         // so it sends an empty string as it is.
         if (text != null && text.Trim().Length > 0)
@@ -90,8 +92,6 @@ public class ShareNative : MonoBehaviour
             sharetext = default_sharetext;
         }
 
-        // A call made while a capture is running is ignored, but its text has already overwritten
-        // sharetext.
         if (isProcessing == false)
         {
             if (aos_api < 24)
@@ -106,10 +106,11 @@ public class ShareNative : MonoBehaviour
     }
 
     /// <summary>
-    /// Does not check isProcessing, so it can run alongside a screenshot share.
+    /// Like ShareScreenshot, ignored while a share is running, so it never clears another's busy flag.
     /// </summary>
     public void ShareText(string text = null)
     {
+        if (isProcessing) return;
         if (text != null)
         {
             sharetext = text;
@@ -277,6 +278,7 @@ public class ShareNative : MonoBehaviour
             while (!www.isDone)
                 yield return null;
             Texture2D picture = www.texture;
+            www.Dispose();
 
             AndroidJavaObject BaseClass = new AndroidJavaObject("android.util.Base64");
             // Turns the PNG into a Java byte array for BitmapFactory. Flag 0 is Base64.DEFAULT.
@@ -291,6 +293,7 @@ public class ShareNative : MonoBehaviour
             AndroidJavaClass MediaStoreClass = new AndroidJavaClass("android.provider.MediaStore$Images$Media");
             // Each share adds a new image to the gallery, titled with the texture's name.
             string image_url = MediaStoreClass.CallStatic<string>("insertImage", currentActivity.Call<AndroidJavaObject>("getContentResolver"), bitmap, picture.name, string.Empty);
+            Destroy(picture);
             AndroidJavaClass UriClass = new AndroidJavaClass("android.net.Uri");
             AndroidJavaObject imageURI = UriClass.CallStatic<AndroidJavaObject>("parse", image_url);
 
@@ -302,8 +305,8 @@ public class ShareNative : MonoBehaviour
             AndroidJavaObject jChooser = intentClass.CallStatic<AndroidJavaObject>("createChooser", intentClass, "Share to");
             currentActivity.Call("startActivity", jChooser);
 
-            // Scaled time, unlike the other waits, so it depends on timeScale.
-            yield return new WaitForSeconds(1f);
+            // Realtime, like the other waits, so it still ends when timeScale is 0.
+            yield return new WaitForSecondsRealtime(1f);
 
             yield return new WaitUntil(() => isFocus == true);
         }

@@ -53,6 +53,14 @@ public class ShareTests : GameTest
         Assert.Contains("android: android.content.Intent.putExtra(android.intent.extra.STREAM, parse)", said);
         Assert.Contains("android: android.content.Intent.putExtra(android.intent.extra.TEXT, https://play.google.com/store/apps/details?id=" + Application.identifier + ")", said);
         Assert.EndsWith("android: currentActivity.startActivity(createChooser)\n", said);
+
+        // A share made while time stands still ends too, so the next one runs.
+        Time.timeScale = 0;
+        s.Do("share");
+        s.Do("wait 2");
+        Said();
+        s.Do("share");
+        Assert.Contains("startActivity", Said());
     }
 
     [Theory]

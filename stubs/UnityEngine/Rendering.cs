@@ -92,5 +92,8 @@ namespace UnityEngine
             int height = png[20] << 24 | png[21] << 16 | png[22] << 8 | png[23];
             texture = new Texture2D(width, height, TextureFormat.RGB24, false) { name = Path.GetFileNameWithoutExtension(path) };
         }
+
+        /// <summary>The file was read whole, so there is nothing to release.</summary>
+        public void Dispose() { }
     }
 }
