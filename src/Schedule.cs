@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -10,26 +11,28 @@ public class Schedule : MonoBehaviour {
 
     /// <summary>
     /// Static list shared by every Schedule instance; each Schedule in a scene ticks all registered
-    /// items.
+    /// items. It holds them weakly, so an item no longer used is collected; its finaliser, on
+    /// another thread, unregisters it, hence the lock.
     /// </summary>
-    static List<ScheduleItemBase> list = new List<ScheduleItemBase>();
+    static List<WeakReference<ScheduleItemBase>> list = new List<WeakReference<ScheduleItemBase>>();
     public static void Register(ScheduleItemBase item)
     {
         if (item == null) return;
-        list.Add(item);
+        lock (list) list.Add(new WeakReference<ScheduleItemBase>(item));
     }
 
     public static void UnRegister(ScheduleItemBase item)
     {
         if (item == null) return;
-        list.Remove(item);
+        lock (list) list.RemoveAll(w => !w.TryGetTarget(out var t) || t == item);
     }
 
 	// Update is called once per frame
 	void Update () {
-		foreach (var item in list)
+        lock (list)
+		foreach (var w in list)
         {
-            item.Update(Time.deltaTime);
+            if (w.TryGetTarget(out var item)) item.Update(Time.deltaTime);
         }
 	}
 }
@@ -42,8 +45,7 @@ public class ScheduleItemBase
     }
 
     /// <summary>
-    /// A finaliser only runs after garbage collection, and the static list keeps the item
-    /// reachable, so this never runs while the item is listed.
+    /// Runs once the item is no longer used, as the list holds it only weakly.
     /// </summary>
     ~ScheduleItemBase()
     {

@@ -1,3 +1,5 @@
+using System;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -141,7 +143,17 @@ public class MenuTests : GameTest
         s.Do("wait 1");
         Assert.InRange(item.time, 0.99f, 1.01f);
         Schedule.UnRegister(item);
+
+        // An item no longer used is let go.
+        var unused = Unused();
+        GC.Collect();
+        GC.WaitForPendingFinalizers();
+        s.Do("wait 1");
+        Assert.False(unused.IsAlive);
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    static WeakReference Unused() => new WeakReference(new Ticker());
 
     class Ticker : ScheduleItemBase
     {
