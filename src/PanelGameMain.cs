@@ -42,8 +42,7 @@ public class PanelGameMain : MonoBehaviour {
         // -1 marks "nothing shown yet", so the first Update fills the UI without calling StopFire
         // on an index that does not exist.
         selectedId = -1;
-        // The handler is added here and never removed in the shown code, so each Start adds one
-        // more subscription.
+        // The handler is added here and removed in OnDestroy, so a destroyed panel is not kept.
         Ads.OnAdsFinished += OnAdsFinished;
 
         var sources = GetComponents<AudioSource>();
@@ -51,6 +50,11 @@ public class PanelGameMain : MonoBehaviour {
         // throws here.
         unkockAudio = sources[0];
         unlockLight.SetActive(false);
+    }
+
+    void OnDestroy()
+    {
+        Ads.OnAdsFinished -= OnAdsFinished;
     }
 
     void OnEnable()
