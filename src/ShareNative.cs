@@ -92,16 +92,13 @@ public class ShareNative : MonoBehaviour
             sharetext = default_sharetext;
         }
 
-        if (isProcessing == false)
+        if (aos_api < 24)
         {
-            if (aos_api < 24)
-            {
-                StartCoroutine(TakeScreenshotAndroid1());
-            }
-            else
-            {
-                StartCoroutine(TakeScreenshotAndroid2());
-            }
+            StartCoroutine(TakeScreenshotAndroid1());
+        }
+        else
+        {
+            StartCoroutine(TakeScreenshotAndroid2());
         }
     }
 
