@@ -33,7 +33,7 @@ public class PanelGameMain : MonoBehaviour {
 
     private int selectedId;
 
-    private AudioSource unkockAudio;
+    private AudioSource unlockAudio;
 
     public GameObject unlockLight;
 
@@ -48,7 +48,7 @@ public class PanelGameMain : MonoBehaviour {
         var sources = GetComponents<AudioSource>();
         // Takes the first AudioSource on this object as the unlock sound; an object with none
         // throws here.
-        unkockAudio = sources[0];
+        unlockAudio = sources[0];
         unlockLight.SetActive(false);
     }
 
@@ -238,7 +238,7 @@ public class PanelGameMain : MonoBehaviour {
     private void PlayUnlock()
     {
         unlockLight.SetActive(true);
-        unkockAudio.Play();
+        unlockAudio.Play();
     }
 
     private void OnAdsFinished(Ads.AdsType _type, string argType = null, double argAmount = 0)

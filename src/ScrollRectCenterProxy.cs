@@ -167,7 +167,7 @@ public class ScrollRectCenterProxy : MonoBehaviour, IDragHandler, IEndDragHandle
 
     void OnUpdateContentPosition()
     {
-        Vector3 itemPoisition = scrollRect.content.GetChild(indexCenter).position;
+        Vector3 itemPosition = scrollRect.content.GetChild(indexCenter).position;
         RectTransform rt = scrollRect.content.GetChild(indexCenter).GetComponent<RectTransform>();
 
         if(scrollRect.horizontal)
@@ -177,11 +177,11 @@ public class ScrollRectCenterProxy : MonoBehaviour, IDragHandler, IEndDragHandle
         }
         else if (scrollRect.vertical)
         {
-            targetPosition = scrollRect.content.position.y - itemPoisition.y - rt.sizeDelta.y * rt.pivot.y - layoutGroup.padding.top;
+            targetPosition = scrollRect.content.position.y - itemPosition.y - rt.sizeDelta.y * rt.pivot.y - layoutGroup.padding.top;
         }
     }
 
-    int ResoultRecentItemIndex()
+    int NearestItemIndex()
     {
         int id = 0;
 
@@ -196,14 +196,14 @@ public class ScrollRectCenterProxy : MonoBehaviour, IDragHandler, IEndDragHandle
 
             // Starting from child 0 means an empty content throws here; on equal distances the
             // lower index wins.
-            float minDistatnce = Mathf.Abs(this.centerTransform.transform.position.x - scrollRect.content.GetChild(0).transform.position.x);
+            float minDistance = Mathf.Abs(this.centerTransform.transform.position.x - scrollRect.content.GetChild(0).transform.position.x);
             for (int i = 0; i < scrollRect.content.childCount; i++)
             {
                 float otherMin = Mathf.Abs(this.centerTransform.transform.position.x - scrollRect.content.GetChild(i).transform.position.x);
-                if (otherMin < minDistatnce)
+                if (otherMin < minDistance)
                 {
                     id = i;
-                    minDistatnce = otherMin;
+                    minDistance = otherMin;
                 }
             }
             
@@ -211,14 +211,14 @@ public class ScrollRectCenterProxy : MonoBehaviour, IDragHandler, IEndDragHandle
 
         if (scrollRect.vertical)
         {
-            float minDistatnce = Mathf.Abs(this.centerTransform.transform.position.y - scrollRect.content.GetChild(0).transform.position.y);
+            float minDistance = Mathf.Abs(this.centerTransform.transform.position.y - scrollRect.content.GetChild(0).transform.position.y);
             for (int i = 0; i < scrollRect.content.childCount; i++)
             {
                 float otherMin = Mathf.Abs(this.centerTransform.transform.position.y - scrollRect.content.GetChild(i).transform.position.y);
-                if (otherMin < minDistatnce)
+                if (otherMin < minDistance)
                 {
                     id = i;
-                    minDistatnce = otherMin;
+                    minDistance = otherMin;
                 }
             }
         }
@@ -263,9 +263,9 @@ public class ScrollRectCenterProxy : MonoBehaviour, IDragHandler, IEndDragHandle
     {
         // The nearest index is worked out twice here; both calls give the same answer within one
         // frame.
-        if (indexCenter != ResoultRecentItemIndex())
+        if (indexCenter != NearestItemIndex())
         {
-            indexCenter = ResoultRecentItemIndex();
+            indexCenter = NearestItemIndex();
             if (onCenterItem != null)
             {
                 onCenterItem(indexCenter);

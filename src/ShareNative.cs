@@ -60,14 +60,14 @@ public class ShareNative : MonoBehaviour
         // "API-29 (" gives 29. If there is no "API-" marker, the level is 0 and the older capture
         // path is used.
         string os = SystemInfo.operatingSystem.ToUpper();
-        string[] o = os.Split(new string[] { "API-" }, StringSplitOptions.RemoveEmptyEntries);
-        if (o.Length < 2)
+        string[] parts = os.Split(new string[] { "API-" }, StringSplitOptions.RemoveEmptyEntries);
+        if (parts.Length < 2)
         {
             aos_api = 0;
         }
         else
         {
-            string n = o[1].Substring(0, 2);
+            string n = parts[1].Substring(0, 2);
             aos_api = int.Parse(n);
         }
     }
@@ -277,9 +277,9 @@ public class ShareNative : MonoBehaviour
             Texture2D picture = www.texture;
             www.Dispose();
 
-            AndroidJavaObject BaseClass = new AndroidJavaObject("android.util.Base64");
+            AndroidJavaObject Base64Class = new AndroidJavaObject("android.util.Base64");
             // Turns the PNG into a Java byte array for BitmapFactory. Flag 0 is Base64.DEFAULT.
-            bytes = BaseClass.CallStatic<byte[]>("decode", Convert.ToBase64String(tex.EncodeToPNG()), 0);
+            bytes = Base64Class.CallStatic<byte[]>("decode", Convert.ToBase64String(tex.EncodeToPNG()), 0);
             AndroidJavaObject BitmapFactoryClass = new AndroidJavaObject("android.graphics.BitmapFactory");
             AndroidJavaObject bitmap = BitmapFactoryClass.CallStatic<AndroidJavaObject>("decodeByteArray", bytes, 0, bytes.Length);
 
@@ -294,12 +294,12 @@ public class ShareNative : MonoBehaviour
             AndroidJavaClass UriClass = new AndroidJavaClass("android.net.Uri");
             AndroidJavaObject imageURI = UriClass.CallStatic<AndroidJavaObject>("parse", image_url);
 
-            AndroidJavaObject intentClass = new AndroidJavaObject("android.content.Intent");
-            intentClass.Call<AndroidJavaObject>("setAction", "android.intent.action.SEND");
-            intentClass.Call<AndroidJavaObject>("setType", "image/*");
-            intentClass.Call<AndroidJavaObject>("putExtra", "android.intent.extra.STREAM", imageURI);
-            intentClass.Call<AndroidJavaObject>("putExtra", "android.intent.extra.TEXT", sharetext);
-            AndroidJavaObject jChooser = intentClass.CallStatic<AndroidJavaObject>("createChooser", intentClass, "Share to");
+            AndroidJavaObject intentObject = new AndroidJavaObject("android.content.Intent");
+            intentObject.Call<AndroidJavaObject>("setAction", "android.intent.action.SEND");
+            intentObject.Call<AndroidJavaObject>("setType", "image/*");
+            intentObject.Call<AndroidJavaObject>("putExtra", "android.intent.extra.STREAM", imageURI);
+            intentObject.Call<AndroidJavaObject>("putExtra", "android.intent.extra.TEXT", sharetext);
+            AndroidJavaObject jChooser = intentObject.CallStatic<AndroidJavaObject>("createChooser", intentObject, "Share to");
             currentActivity.Call("startActivity", jChooser);
 
             // Realtime, like the other waits, so it still ends when timeScale is 0.

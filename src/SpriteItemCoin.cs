@@ -5,7 +5,7 @@ public class SpriteItemCoin : SpriteItem
     public Sprite[] m_AnimatedSprites = null;
     public float m_speed = 10;
 
-    float stubTime;
+    float frameTime;
     float lastTime;
     int curIdx;
 
@@ -27,7 +27,7 @@ public class SpriteItemCoin : SpriteItem
 
         // Seconds per frame: an m_speed of 10 gives 0.1s. An m_speed of 0 gives infinity, so the
         // frame never advances.
-        stubTime = 1 / m_speed;
+        frameTime = 1 / m_speed;
         lastTime = Time.time;
     }
 
@@ -36,7 +36,7 @@ public class SpriteItemCoin : SpriteItem
         if (m_AnimatedSprites.Length == 0) return;
 
         // Advances at most one frame per Update, so a low frame rate slows the animation.
-        if (Time.time - lastTime >= stubTime)
+        if (Time.time - lastTime >= frameTime)
         {
             lastTime = Time.time;
             curIdx++;
