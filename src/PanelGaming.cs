@@ -13,8 +13,7 @@ public class PanelGaming : MonoBehaviour {
     
     public Outline scoreOutLine;
     /// <summary>
-    /// Static initialisers run before instance field initialisers, so UI_BULLET_NUM is already 12
-    /// when this array is created.
+    /// UI_BULLET_NUM is a constant, so it can size this array although it is declared below.
     /// </summary>
     Image[] bullets = new Image[UI_BULLET_NUM];
     const int UI_BULLET_NUM = 12;
@@ -89,11 +88,9 @@ public class PanelGaming : MonoBehaviour {
 
             // Scales ammo onto the 12 icons: bulletMax 30 with bullet 7 gives 12/30*7 = 2.8, cast
             // down to 2 icons lit.
-            float temp = 1.0f * UI_BULLET_NUM / DataModel.Instance.bulletMax;
-            int left = DataModel.Instance.bullet;
-            int num = (int)(temp * DataModel.Instance.bullet);
+            int num = (int)(1.0f * UI_BULLET_NUM / DataModel.Instance.bulletMax * DataModel.Instance.bullet);
 
-            bulletLeftNum.text = left.ToString();
+            bulletLeftNum.text = bulletLeftVal.ToString();
             
             for (int i = 0; i < num; ++i)
             {

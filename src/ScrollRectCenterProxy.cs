@@ -105,8 +105,6 @@ public class ScrollRectCenterProxy : MonoBehaviour, IDragHandler, IEndDragHandle
         {
             distance = Mathf.Abs(item.position.y - centerTransform.position.y);
         }
-        // ratioScale is computed but not used below; scaling depends only on _isCenter.
-        float ratioScale = Mathf.Clamp(distance, 0, RatioScaleRange);
         float ratioAlpha = Mathf.Clamp(distance, 0, RatioAlphaRange);
 
         if(ImpactTYpe.Alpha == impactTYpe)

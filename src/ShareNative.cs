@@ -67,8 +67,7 @@ public class ShareNative : MonoBehaviour
         }
         else
         {
-            string n = parts[1].Substring(0, 2);
-            aos_api = int.Parse(n);
+            aos_api = int.Parse(parts[1].Substring(0, 2));
         }
     }
 
@@ -285,7 +284,7 @@ public class ShareNative : MonoBehaviour
 
             AndroidJavaClass CompressClass = new AndroidJavaClass("android.graphics.Bitmap$CompressFormat");
             AndroidJavaObject compress = CompressClass.GetStatic<AndroidJavaObject>("JPEG");
-            bool result = bitmap.Call<bool>("compress", compress, 50, new AndroidJavaObject("java.io.ByteArrayOutputStream"));
+            bitmap.Call<bool>("compress", compress, 50, new AndroidJavaObject("java.io.ByteArrayOutputStream"));
 
             AndroidJavaClass MediaStoreClass = new AndroidJavaClass("android.provider.MediaStore$Images$Media");
             // Each share adds a new image to the gallery, titled with the texture's name.
