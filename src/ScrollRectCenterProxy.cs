@@ -228,20 +228,6 @@ public class ScrollRectCenterProxy : MonoBehaviour, IDragHandler, IEndDragHandle
     /// Range is the average child size times the factor: width 1000 with 5 children and factor 2
     /// gives 400.
     /// </summary>
-    float RatioScaleRange
-    {
-        get
-        {
-            if (scrollRect.vertical)
-            {
-                return (scrollRect.content.GetComponent<RectTransform>().sizeDelta.y / scrollRect.content.childCount) * impactScaleRang;
-            }
-            else
-            {
-                return (scrollRect.content.GetComponent<RectTransform>().sizeDelta.x / scrollRect.content.childCount) * impactScaleRang;
-            }
-        }
-    }
     float RatioAlphaRange
     {
         get
